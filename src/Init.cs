@@ -450,7 +450,7 @@ public class Init : MonoBehaviour {
 			OFFLeftPiko();
 			return;
 		}
-		if (posScan.x > xPiko - 225f && posScan.x < xPiko - 0.75f &&
+		if (posScan.x > xPiko - 2.25f && posScan.x < xPiko - 0.75f &&
 		    posScan.y > yPiko - 1.50f && posScan.y < yPiko + 1.50f) {
 			fUp = false;
 			fDown = false;

@@ -68,6 +68,11 @@ public class GameTests {
 		Assert.DoesNotContain('-', Host.Show());
 		Click(240, 400);
 		Assert.Contains('-', Host.Show());
+		Host.Command("click 56 180");
+		Host.Frame(0);
+		Assert.DoesNotContain('=', Host.Show());
+		Host.Command("release");
+		Host.Frame(0);
 		Thread.Sleep(165);
 		Host.Command("click 360 180");
 		Host.Frame(0);
