@@ -104,8 +104,9 @@ public class Host {
 				cells[h, w] = '.';
 			}
 		}
-		for (int i = 0; GameObject.Find("block" + i) != null; i ++) {
-			Mark(cells, GameObject.Find("block" + i).transform.position, '#');
+		GameObject block;
+		for (int i = 0; (block = GameObject.Find("block" + i)) != null; i ++) {
+			Mark(cells, block.transform.position, '#');
 		}
 		foreach (string arrow in new string[] { "Up", "Down", "Right", "Left" }) {
 			for (int n = 1; n <= 2; n ++) {
