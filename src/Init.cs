@@ -794,7 +794,7 @@ public class Init : MonoBehaviour {
 		}
 		// The map rebuild and flood fill run at most once every four seconds instead of every
 		// frame.
-		if ((System.DateTime.Now - dtCheckAlone).Seconds < 4) {
+		if ((System.DateTime.Now - dtCheckAlone).TotalSeconds < 4) {
 			return;
 		} else {
 			dtCheckAlone = System.DateTime.Now;
