@@ -143,31 +143,15 @@ public class Init : MonoBehaviour {
 			
 			// red
 			
-			ACL tmp;
-			tmp = new ACL();
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("red0", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false);
-			Cred0 = tmp;
+			Cred0 = new ACL{ t = "0", k = GO.CreateSprite("red0", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false) };
 			
-			tmp = new ACL();
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("red1", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false);
-			Cred1 = tmp;
+			Cred1 = new ACL{ t = "0", k = GO.CreateSprite("red1", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false) };
 			
-			tmp = new ACL();
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("red2", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false);
-			Cred2 = tmp;
+			Cred2 = new ACL{ t = "0", k = GO.CreateSprite("red2", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false) };
 			
-			tmp = new ACL();
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("red3", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false);
-			Cred3 = tmp;
+			Cred3 = new ACL{ t = "0", k = GO.CreateSprite("red3", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false) };
 			
-			tmp = new ACL();
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("red4", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false);
-			Cred4 = tmp;
+			Cred4 = new ACL{ t = "0", k = GO.CreateSprite("red4", Res.red, new Vector3(100, 10, zRed), new Vector3(2, 2, 0), false) };
 
 			// black
 			
@@ -176,23 +160,11 @@ public class Init : MonoBehaviour {
 			
 			// purple
 			
-			tmp = new ACL();
-			tmp.text = "purple0";
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("purple0", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false);
-			Cpurple0 = tmp;
+			Cpurple0 = new ACL{ text = "purple0", t = "0", k = GO.CreateSprite("purple0", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false) };
 
-			tmp = new ACL();
-			tmp.text = "purple1";
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("purple1", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false);
-			Cpurple1 = tmp;
+			Cpurple1 = new ACL{ text = "purple1", t = "0", k = GO.CreateSprite("purple1", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false) };
 			
-			tmp = new ACL();
-			tmp.text = "purple2";
-			tmp.t = "0";
-			tmp.k = GO.CreateSprite("purple2", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false);
-			Cpurple2 = tmp;
+			Cpurple2 = new ACL{ text = "purple2", t = "0", k = GO.CreateSprite("purple2", Res.purple, new Vector3(100, 10, zPurple), new Vector3(1.8f, 1.8f, 0), false) };
 
 			// other
 			
@@ -364,11 +336,7 @@ public class Init : MonoBehaviour {
 	static void OnClickSetScale(GameObject goClick) {
 		Vector3 sclick = goClick.transform.localScale;
 		goClick.transform.localScale = new Vector3(sclick.x / 1.3f, sclick.y / 1.3f, sclick.y);
-		ACL tmp = new ACL();
-		tmp.k = goClick;
-		tmp.n = 0.3f;
-		tmp.l = sclick;
-		CClick = tmp;
+		CClick = new ACL{ k = goClick, n = 0.3f, l = sclick };
 	}
 
     // -------------------------------------------- piko -------------------------------------------
