@@ -718,8 +718,8 @@ public class Init : MonoBehaviour {
 				} else {
 					// Both sides are rounded to two decimals so float noise from deltaTime
 					// movement does not hide a repeat bounce.
-					if ((float)System.Math.Round((float)Cred.LstC[0].n, 2) == (float)System.Math.Round(go.transform.position.x, 2) &&
-						(float)System.Math.Round((float)Cred.LstC[0].l, 2) == (float)System.Math.Round(go.transform.position.y, 2)) {
+					if (System.Math.Round((float)Cred.LstC[0].n, 2) == System.Math.Round(go.transform.position.x, 2) &&
+						System.Math.Round((float)Cred.LstC[0].l, 2) == System.Math.Round(go.transform.position.y, 2)) {
 						if (Cred.LstC[0].t == "n") {
 							Cred.n = -(float)Cred.n;
 							Cred.l = +(float)Cred.l;
@@ -973,8 +973,8 @@ public class Init : MonoBehaviour {
 			Cpurple.n = -(float)Cpurple.n;
 			Cpurple.C = new ACL{ t = "n", n = goPurple.transform.position.x, l = goPurple.transform.position.y };
 		} else {
-			if ((float)System.Math.Round((float)Cpurple.LstC[0].n, 2) == (float)System.Math.Round(goPurple.transform.position.x, 2) &&
-				(float)System.Math.Round((float)Cpurple.LstC[0].l, 2) == (float)System.Math.Round(goPurple.transform.position.y, 2)) {
+			if (System.Math.Round((float)Cpurple.LstC[0].n, 2) == System.Math.Round(goPurple.transform.position.x, 2) &&
+				System.Math.Round((float)Cpurple.LstC[0].l, 2) == System.Math.Round(goPurple.transform.position.y, 2)) {
 				if (Cpurple.LstC[0].t == "n") {
 					Cpurple.n = -(float)Cpurple.n;
 					Cpurple.l = +(float)Cpurple.l;
