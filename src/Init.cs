@@ -691,9 +691,9 @@ public class Init : MonoBehaviour {
 			stop = true;
 			return;
 		}
-		float d = Time.deltaTime * red_speed;
-		posRed.x += d * (float)Cred.n;
-		posRed.y += d * (float)Cred.l;
+		float step = Time.deltaTime * red_speed;
+		posRed.x += step * (float)Cred.n;
+		posRed.y += step * (float)Cred.l;
 		foreach (ACL C in CLstBlock.LstC) {
 			GameObject goBlock = C.k as GameObject;
 			Vector3 posBlock = goBlock.transform.position;
@@ -953,9 +953,9 @@ public class Init : MonoBehaviour {
             stop = true;
 			return;
 		}
-        float d = Time.deltaTime * purple_speed;
-        posPurple.x += d * (float)Cpurple.n;
-        posPurple.y += d * (float)Cpurple.l;
+        float step = Time.deltaTime * purple_speed;
+        posPurple.x += step * (float)Cpurple.n;
+        posPurple.y += step * (float)Cpurple.l;
 		foreach (ACL CBlock in CLstBlock.LstC) {
 			GameObject goBlock = CBlock.k as GameObject;
 			Vector3 posBlock = goBlock.transform.position;
