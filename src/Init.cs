@@ -56,10 +56,10 @@ public class Init : MonoBehaviour {
 	// black
 	
 	private static float zBlack = 0.0f;
-	private static Vector3 black_startpos1 = new Vector3(-2.375f, yPanel, zBlack);
-	private static Vector3 black_startpos2 = new Vector3(2.375f, yPanel, zBlack);
-	private static Vector3 black_startpos3 = new Vector3(-2.375f, -4.8f, zBlack);
-	private static Vector3 black_startpos4 = new Vector3(2.375f, -4.8f, zBlack);
+	private static Vector3 black_startpos1 = new Vector3(xPanel, yPanel, zBlack);
+	private static Vector3 black_startpos2 = new Vector3(maxXPanel, yPanel, zBlack);
+	private static Vector3 black_startpos3 = new Vector3(xPanel, -4.8f, zBlack);
+	private static Vector3 black_startpos4 = new Vector3(maxXPanel, -4.8f, zBlack);
 	private static GameObject blackGO = null;
 	private static GameObject black_redGO = null;
 	private static int Black_speed_ms = 160;
@@ -1016,12 +1016,12 @@ public class Init : MonoBehaviour {
 			LstPos.Add(new Vector3(xPanel + d * i, -4.8f, zBlock));
 		}
 		for (int i = 0; i < heightPanel; i ++) {
-			LstPos.Add(new Vector3(-2.375f, yPanel - d * i, zBlock));
+			LstPos.Add(new Vector3(xPanel, yPanel - d * i, zBlock));
 			LstPos.Add(new Vector3(-2.125f, yPanel - d * i, zBlock));
 		}
 		for (int i = 0; i < heightPanel; i ++) {
 			LstPos.Add(new Vector3(2.125f, yPanel - d * i, zBlock));
-			LstPos.Add(new Vector3(2.375f, yPanel - d * i, zBlock));
+			LstPos.Add(new Vector3(maxXPanel, yPanel - d * i, zBlock));
 		}
 		FromHeapLstBlock(LstPos);
 	}
